@@ -1,0 +1,28 @@
+namespace Sellerix.PlatformVersions.DAL.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.3-40302")]
+    public sealed partial class ReshapeVersionTables : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(ReshapeVersionTables));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "201708301130052_ReshapeVersionTables"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}
