@@ -1,9 +1,10 @@
 // Stand-in for SQL Server's migration SQL generator: turns the operations that the migrations'
 // Up() and Entity Framework's history table emit into SQL that SQLite runs. Tables lose their
-// schema, since the provider's queries name them without it. SQLite can neither add a key to a
-// table nor alter a column, so a primary key that is not an identity column is a unique index
-// under the key's name, a foreign key is a set of triggers named after it, and a column is
-// altered by moving the old one aside. Any other operation throws NotSupportedException.
+// schema, in a migration's own SQL too, since the provider's queries name them without it. SQLite
+// can neither add a key to a table nor alter a column, so a primary key that is not an identity
+// column is a unique index under the key's name, a foreign key is a set of triggers named after
+// it, and a column is altered by moving the old one aside. Any other operation throws
+// NotSupportedException.
 using System;
 using System.Collections.Generic;
 using System.Data.Entity.Core.Common;
@@ -133,6 +134,15 @@ namespace SQLiteStandIn
             {
                 Statement("DROP TRIGGER " + Quote(operation.Name + "_" + change));
             }
+        }
+
+        /// <summary>
+        /// A migration's own SQL names its tables as SQL Server does, and they lose the schema here
+        /// too.
+        /// </summary>
+        private void Generate(SqlOperation operation)
+        {
+            Statement(operation.Sql.Replace("dbo.", ""));
         }
 
         /// <summary>

@@ -35,7 +35,14 @@ namespace Sellerix.PlatformVersions.DAL.Tests
             {
                 Assert.True(PlatformVersionService.Find(context, 1, "1.0").IsAllowed);
 
-                PlatformVersionService.Remove(context, 1, "1.0");
+                PlatformVersionService.Edit(context, PlatformVersionService.Find(context, 1, "1.0"),
+                                            new PlatformVersion(1, "1.1", true));
+                context.SaveChanges();
+
+                Assert.Null(PlatformVersionService.Find(context, 1, "1.0"));
+                Assert.True(PlatformVersionService.Find(context, 1, "1.1").IsAllowed);
+
+                PlatformVersionService.Remove(context, 1, "1.1");
                 context.SaveChanges();
 
                 Assert.Empty(PlatformVersionService.ListAll(context));

@@ -16,8 +16,10 @@ namespace Sellerix.PlatformVersions.DAL.Models
         public byte Id { get; set; }
 
         /// <summary>
-        /// Platform names must be unique; a second platform with the same name fails on save.
+        /// Platform names must be unique; a second platform with the same name fails on save. They
+        /// are capped at 128 characters so the unique index can cover them.
         /// </summary>
+        [StringLength(128)]
         [Index(IsUnique = true)]
         public string Name { get; set; }
 

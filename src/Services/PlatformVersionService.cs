@@ -88,11 +88,17 @@ namespace Sellerix.PlatformVersions.DAL.Services
         }
 
         /// <summary>
-        /// Copies the edited values onto the tracked entity; the context argument is not used and
-        /// saving is left to the caller.
+        /// Copies the edited values onto the tracked entity; when the platform or version changes,
+        /// the entity is replaced by a new one instead. Saving is left to the caller.
         /// </summary>
         public static void Edit(PlatformVersionContext context, PlatformVersion platformVersion, PlatformVersion editedPlatformVersion)
         {
+            if (platformVersion.PlatformId != editedPlatformVersion.PlatformId
+                || platformVersion.Version != editedPlatformVersion.Version)
+            {
+                context.PlatformVersions.Remove(platformVersion);
+                platformVersion = context.PlatformVersions.Add(new PlatformVersion());
+            }
             Update(platformVersion, editedPlatformVersion);
         }
 
