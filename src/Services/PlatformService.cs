@@ -11,8 +11,8 @@ namespace Sellerix.PlatformVersions.DAL.Services
         /// </summary>
         public static Platform Create(PlatformVersionContext entity, byte id, string name)
         {
-            var Platform = new Platform(id, name);
-            return entity.Platforms.Add(Platform);
+            var platform = new Platform(id, name);
+            return entity.Platforms.Add(platform);
         }
 
         /// <summary>
